@@ -69,12 +69,18 @@ namespace VoiceSystemService
             try
             {
                 WebOperationContext.Current.OutgoingResponse.Headers.Add("Access-Control-Allow-Origin", "*");
-                System.Speech.Synthesis.SpeechSynthesizer sp = new System.Speech.Synthesis.SpeechSynthesizer();
-                sp.SetOutputToWaveFile(url);
-                sp.Volume = 100;
-                sp.Rate = -1;
-                sp.Speak(text); //执行朗读；
-                sp.SetOutputToNull();
+                if (!string.Equals(System.IO.Path.GetExtension(url), ".wav", StringComparison.OrdinalIgnoreCase))
+                {
+                    return -1; //只写 WAV 音频文件
+                }
+                using (System.Speech.Synthesis.SpeechSynthesizer sp = new System.Speech.Synthesis.SpeechSynthesizer())
+                {
+                    sp.SetOutputToWaveFile(url);
+                    sp.Volume = 100;
+                    sp.Rate = -1;
+                    sp.Speak(text); //执行朗读；
+                    sp.SetOutputToNull();
+                }
                 return 1;
             }
             catch

@@ -26,6 +26,9 @@ grep -qi '^Access-Control-Allow-Origin: \*' $out/headers || voice="$voice no COR
 [ "$(stat -c %s $wav 2>/dev/null || echo 0)" -gt 1000 ] || voice="$voice $wav holds no speech;"
 answer=$(curl -s "$base/VoicePlay?url=$out/missing/x.wav&text=x")
 [ "$answer" = "-1" ] || voice="$voice missing folder answered '$answer', not -1;"
+echo keep > $out/keep.txt
+answer=$(curl -s "$base/VoicePlay?url=$out/keep.txt&text=x")
+[ "$answer" = "-1" ] && [ "$(cat $out/keep.txt)" = keep ] || voice="$voice non-WAV path answered '$answer' or was overwritten;"
 report VoicePlay "$voice"
 
 kill $(cat $lock)

@@ -9,7 +9,7 @@ namespace System.Speech.Synthesis
     /// <summary>
     /// 语音合成器（替身），用 espeak-ng 生成 WAV 音频
     /// </summary>
-    public class SpeechSynthesizer
+    public class SpeechSynthesizer : IDisposable
     {
         private Stream _output = null;
 
@@ -36,6 +36,11 @@ namespace System.Speech.Synthesis
                 _output.Dispose();
                 _output = null;
             }
+        }
+
+        public void Dispose()
+        {
+            SetOutputToNull();
         }
 
         public void Speak(string textToSpeak)
